@@ -258,7 +258,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                         }
                     }
 
-                    PRAcroForm form = reader.AcroForm;
+                    PrAcroForm form = reader.AcroForm;
                     if (form != null && writer != null)
                     {
                         writer.CopyAcroForm(reader);
