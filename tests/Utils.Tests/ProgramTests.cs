@@ -88,6 +88,31 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils.Tests
         }
 
         [Fact]
+        public void JuntarPDF_JuntaTodosOsPdfsEmOrdemNatural()
+        {
+            foreach (int numero in new[] { 10, 2, 3, 11, 20 })
+            {
+                CriarPdf("doc" + numero + ".pdf", 1, 200 + numero);
+            }
+
+            CriarPdf("DOC1.PDF", 2, 201);
+            File.WriteAllText(Path.Combine(pasta, "notes.txt"), "notas");
+            string saida = Path.Combine(Directory.CreateDirectory(Path.Combine(pasta, "saida")).FullName, "out.pdf");
+
+            Assert.Equal("TRUE", Executar("JuntarPDF", pasta, saida));
+
+            PdfReader reader = new PdfReader(saida);
+            float[] larguras = new float[reader.NumberOfPages];
+            for (int i = 0; i < larguras.Length; i++)
+            {
+                larguras[i] = reader.GetPageSize(i + 1).Width;
+            }
+
+            reader.Close();
+            Assert.Equal(new float[] { 201, 201, 202, 203, 210, 211, 220 }, larguras);
+        }
+
+        [Fact]
         public void JuntarPDF_FalhaComAMotivo()
         {
             string saida = Path.Combine(pasta, "saida", "out.pdf");

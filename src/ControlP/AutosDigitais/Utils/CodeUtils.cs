@@ -16,9 +16,9 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
         /// <returns>array de string contendo os paths dos arquivos</returns>
         public static string[] RetornaArquivosPorExtensao(string path, string searchPattern)
         {
-            // Only the top directory is searched. A three-letter extension pattern also matches
-            // longer extensions such as ".pdfx", which the check below removes.
-            String[] files = Directory.GetFiles(path, searchPattern);
+            // Only the top directory is searched, ignoring case. A three-letter extension pattern
+            // also matches longer extensions such as ".pdfx", which the check below removes.
+            String[] files = Directory.GetFiles(path, searchPattern, new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive, MatchType = MatchType.Win32, AttributesToSkip = 0 });
 
             System.Collections.Generic.List<string> _arrList = new System.Collections.Generic.List<string>();
 

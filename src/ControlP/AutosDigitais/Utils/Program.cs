@@ -200,8 +200,9 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
             try
             {
 
-                // The merge order is the order returned here; nothing in this method sorts it.
+                // The files are merged in natural name order, so doc2.pdf comes before doc10.pdf.
                 String[] arquivos = CodeUtils.RetornaArquivosPorExtensao(diretorioPdfs, "*.pdf");
+                Array.Sort(arquivos, new NumericComparer());
 
                 if (arquivos.Length == 0)
                 {
