@@ -115,8 +115,8 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils.Tests
         [Fact]
         public void JuntarPDF_FalhaComAMotivo()
         {
-            string saida = Path.Combine(pasta, "saida", "out.pdf");
             string vazia = Directory.CreateDirectory(Path.Combine(pasta, "saida")).FullName;
+            string saida = Path.Combine(vazia, "out.pdf");
 
             Assert.Equal("FALSE:DIRETORIO SEM ARQUIVOS PDF", Executar("JuntarPDF", vazia, saida, "-D"));
             Assert.Equal("FALSE:DIRETORIO NAO ENCONTRADO", Executar("JuntarPDF", Path.Combine(pasta, "falta"), saida, "-D"));
