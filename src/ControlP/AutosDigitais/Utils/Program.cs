@@ -228,9 +228,9 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                 Document document = null;
                 PdfCopy writer = null;
 
-                for (int abc = 0; abc < arquivos.Length; abc++)
+                for (int i = 0; i < arquivos.Length; i++)
                 {
-                    PdfReader reader = new PdfReader(arquivos[abc]);
+                    PdfReader reader = new PdfReader(arquivos[i]);
                     // Named destinations are resolved into explicit ones so that internal links
                     // still reach their pages after the copy.
                     reader.ConsolidateNamedDestinations();
@@ -239,7 +239,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                     totalPaginas += n;
                     // The Document and writer are created only once, sized from the first page of
                     // the first file.
-                    if (abc == 0)
+                    if (i == 0)
                     {
                         document = new Document(reader.GetPageSizeWithRotation(1));
                         writer = new PdfCopy(document, new FileStream(arquivoUnicoPdf, FileMode.Create));
