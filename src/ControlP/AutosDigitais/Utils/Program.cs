@@ -46,7 +46,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                     }
                 }
 
-                EnumTipoOperacao enumTipoOperacao = (EnumTipoOperacao)Enum.Parse(typeof(EnumTipoOperacao), args[0].ToString(), true);
+                EnumTipoOperacao enumTipoOperacao = (EnumTipoOperacao)Enum.Parse(typeof(EnumTipoOperacao), args[0], true);
 
                 switch (enumTipoOperacao)
                 {
@@ -56,7 +56,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                         {
                             // A missing path argument throws here, and the catch below turns it
                             // into FALSE.
-                            string arquivoPdf = args[1].ToString();
+                            string arquivoPdf = args[1];
                             if (!File.Exists(arquivoPdf))
                             {
                                 msgDebug = "ARQUIVO NAO ENCONTRADO";
@@ -83,8 +83,8 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
 
                         try
                         {
-                            string diretorioPdfs = args[1].ToString();
-                            string arquivoUnicoPdf = args[2].ToString();
+                            string diretorioPdfs = args[1];
+                            string arquivoUnicoPdf = args[2];
 
                             if (!Directory.Exists(diretorioPdfs))
                             {
@@ -125,7 +125,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
 
                         try
                         {
-                            string arquivoPdf = args[1].ToString();
+                            string arquivoPdf = args[1];
                             bool testarPdf = false;
 
                             // With -T the file must also pass testarPDF, and a failure prints 0
