@@ -20,7 +20,7 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
             // also matches longer extensions such as ".pdfx", which the check below removes.
             String[] files = Directory.GetFiles(path, searchPattern, new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive, MatchType = MatchType.Win32, AttributesToSkip = 0 });
 
-            System.Collections.Generic.List<string> _arrList = new System.Collections.Generic.List<string>();
+            List<string> arquivosFiltrados = new List<string>();
 
             foreach (String file in files)
             {
@@ -29,12 +29,12 @@ namespace DRANELIX.ControlP.AutosDigitais.Utils
                 // ignores case, so ".PDF" is kept.
                 if (Path.GetExtension(file).ToUpper() == searchPattern.Substring(searchPattern.IndexOf(".")).ToUpper())
                 {
-                    _arrList.Add(file);
+                    arquivosFiltrados.Add(file);
                 }
 
             }
 
-            return _arrList.ToArray();
+            return arquivosFiltrados.ToArray();
         }
         #endregion
 
